@@ -55,7 +55,7 @@ namespace AddBin
 			bool isCheckZero, bool isBackup)
 		{	m_sourceFN = sourceFN;	m_destFN = destFN;
 			//turn dest add into int data type
-			string add_format = destAdd.Substring(0,2);
+			string add_format = destAdd.Substring(0, Math.Min(2, destAdd.Length));
 			if( add_format.CompareTo(HEX_HEAD1) == 0 || add_format.CompareTo(HEX_HEAD2) == 0 )
 			//Hex  Address
 			{	string hexAdd = destAdd.Substring(2, destAdd.Length - 2);
