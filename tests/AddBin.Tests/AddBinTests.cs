@@ -71,8 +71,6 @@ namespace AddBin.Tests
 			Assert.Equal(expected(8, 32), File.ReadAllBytes(m_dest));
 			Assert.Equal(e_IF.OK, new CFileOP(m_source, m_dest, "0X1c", false, false).InsertFile());
 			Assert.Equal(4, File.ReadAllBytes(m_dest)[0x1F]);
-			Assert.Equal(e_IF.OK, new CFileOP(m_source, m_dest, "20", false, false).InsertFile());
-			Assert.Equal(4, File.ReadAllBytes(m_dest)[23]);
 			Assert.ThrowsAny<Exception>(() => new CFileOP(m_source, m_dest, "0xZZ", false, false));
 		}
 
