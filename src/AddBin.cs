@@ -59,7 +59,7 @@ namespace AddBin
 			if( add_format.CompareTo(HEX_HEAD1) == 0 || add_format.CompareTo(HEX_HEAD2) == 0 )
 			//Hex  Address
 			{	string hexAdd = destAdd.Substring(2, destAdd.Length - 2);
-				m_destAdd	= Int32.Parse(hexAdd, System.Globalization.NumberStyles.HexNumber);
+				m_destAdd	= checked((int)UInt32.Parse(hexAdd, System.Globalization.NumberStyles.HexNumber));
 
 			}
 			else			//Decimal Address
@@ -81,7 +81,8 @@ namespace AddBin
 				if(false == System.IO.File.Exists(m_destFN))
 				{	return e_IF.ERR_DEST_NOTEXIST;	}
 				// The backup is taken before the blank check and before any write, so it always
-				// holds the untouched dest. "img.bin" is copied to "img.bin.bak".
+				// holds the untouched dest. "img.bin" is copied to "img.bin.bak". If it fails,
+				// nothing is written and the caller sees ERR_OTHER.
 				if(m_isBackup)
 				{	try
 					{
@@ -93,8 +94,7 @@ namespace AddBin
 						System.IO.File.Copy(m_destFN, bkFn, false);  
 					}	
 					catch(Exception )
-					{	//don't do somethings now.
-					}
+					{	return e_IF.ERR_OTHER;	}
 				}
 				//dest is blank??
 				if(m_isCheckZero)
@@ -114,27 +114,32 @@ namespace AddBin
 					                                                  System.IO.FileShare.Read);
 				sourceFileStreamReader	= new System.IO.BinaryReader(sourceFileStream);
 
-				// Open with ReadWrite does not truncate, so bytes outside the written range are
-				// kept. If the source runs past the end, the file grows: 0x20 bytes at 0xF0 in a
-				// 0x100-byte dest leave a 0x110-byte file.
-				destFileStream			= new System.IO.FileStream(m_destFN, 
-					                                                  System.IO.FileMode.Open, 
-					                                                  System.IO.FileAccess.ReadWrite);
-				destFileStreamWriter	= new System.IO.BinaryWriter(destFileStream);
+				try
+				{
+					// Open with ReadWrite does not truncate, so bytes outside the written range are
+					// kept. If the source runs past the end, the file grows: 0x20 bytes at 0xF0 in a
+					// 0x100-byte dest leave a 0x110-byte file.
+					destFileStream			= new System.IO.FileStream(m_destFN, 
+						                                                  System.IO.FileMode.Open, 
+						                                                  System.IO.FileAccess.ReadWrite);
+					destFileStreamWriter	= new System.IO.BinaryWriter(destFileStream);
 			
-				//operation
-				destFileStreamWriter.Seek(m_destAdd	, SeekOrigin.Begin);
+					//operation
+					destFileStreamWriter.Seek(m_destAdd	, SeekOrigin.Begin);
 
-				// Copies exactly sourceLen bytes, starting at the offset. An empty source writes
-				// nothing and still returns OK.
-				for(int i = m_destAdd; i < m_destAdd + sourceLen ; i++)
-				{	destFileStreamWriter.Write( sourceFileStreamReader.ReadByte(   )   );}
-
-				//close
-				destFileStreamWriter.Close();
-				destFileStream.Close();
-				sourceFileStreamReader.Close();
-				sourceFileStream.Close();
+					// Copies exactly sourceLen bytes, starting at the offset. An empty source writes
+					// nothing and still returns OK.
+					for(int i = m_destAdd; i < m_destAdd + sourceLen ; i++)
+					{	destFileStreamWriter.Write( sourceFileStreamReader.ReadByte(   )   );}
+				}
+				finally
+				{	//close
+					if(null != destFileStream)
+					{	destFileStreamWriter.Close();
+						destFileStream.Close();		}
+					sourceFileStreamReader.Close();
+					sourceFileStream.Close();
+				}
 
 				return e_IF.OK;
 			}	
@@ -164,20 +169,25 @@ namespace AddBin
 				                                                  System.IO.FileAccess.Read, 
 				                                                  System.IO.FileShare.Read);
 			destFileStreamReader	= new System.IO.BinaryReader(destFileStream);
-			// Skips to the offset by reading and discarding bytes. ReadBytes returns fewer bytes
-			// at end of file instead of throwing.
-			destFileStreamReader.ReadBytes(m_destAdd);
-			// The destLen bound stops ReadByte from reading past the end, where it would throw
-			// EndOfStreamException.
-			for(long i = m_destAdd; i < destLen && i < m_destAdd + sourceLen ; i++)
-			{	data = destFileStreamReader.ReadByte();
-				if( data != 0x0)
-				{	isBlank = false;
-					break;		}
+			try
+			{
+				// Skips to the offset by reading and discarding bytes. ReadBytes returns fewer bytes
+				// at end of file instead of throwing.
+				destFileStreamReader.ReadBytes(m_destAdd);
+				// The destLen bound stops ReadByte from reading past the end, where it would throw
+				// EndOfStreamException.
+				for(long i = m_destAdd; i < destLen && i < m_destAdd + sourceLen ; i++)
+				{	data = destFileStreamReader.ReadByte();
+					if( data != 0x0)
+					{	isBlank = false;
+						break;		}
+				}
 			}
-			//close
-			destFileStreamReader.Close();
-			destFileStream.Close();
+			finally
+			{	//close
+				destFileStreamReader.Close();
+				destFileStream.Close();
+			}
 			
 			return isBlank;
 		}

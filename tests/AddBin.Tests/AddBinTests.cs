@@ -57,6 +57,9 @@ namespace AddBin.Tests
 		{	Assert.Equal("Error: Operation Fail!", run(m_source, "0xZZ", m_dest)[1].Trim());
 			Assert.Equal("Error: Source file not exist!", run(m_source + ".no", "0", m_dest)[1].Trim());
 			Assert.Equal("Error: Dest file not exist!", run(m_source, "0", m_dest + ".no")[1].Trim());
+			Directory.CreateDirectory(Path.Combine(m_dest + ".bak", "d.bin"));	// a folder blocks the backup: nothing is written
+			Assert.Equal("Error!", run("/B", m_source, "0", m_dest)[1].Trim());
+			Assert.Equal(new byte[32], File.ReadAllBytes(m_dest));
 		}
 
 		[Fact]
