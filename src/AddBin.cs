@@ -290,22 +290,22 @@ namespace AddBin
 
 		//string display
 		public static string GetErrMsg(e_IF errNo)
-		{	string	it;
+		{	string	errMsg;
 			// OK and any unlisted code fall through to "Error!". Callers only pass codes other
 			// than OK.
 			switch(errNo)
 			{	case e_IF.ERR_DEST_NOTEXIST:
-				it = "Error: Dest file not exist!";						break;
+				errMsg = "Error: Dest file not exist!";						break;
 				case e_IF.ERR_SORCE_NOTEXIST:
-				it = "Error: Source file not exist!";						break;
+				errMsg = "Error: Source file not exist!";						break;
 				case e_IF.ERR_DEST_SIZETOOSMALL:
-				it = "Error: Dest size too small!";						break;
+				errMsg = "Error: Dest size too small!";						break;
 				case e_IF.ERR_DEST_NONBLANK:
-				it = "Error: Dest data area not blank.";					break;
+				errMsg = "Error: Dest data area not blank.";					break;
 				default:
-				it = "Error!";												break;
+				errMsg = "Error!";												break;
 			}
-			return it;
+			return errMsg;
 		}
 	}
 }
